@@ -1,0 +1,7 @@
+public class LeaderboardData
+{
+    public int index;
+    public string name;
+    public string iosCode;
+    public string aosCode;
+}

@@ -1,0 +1,6 @@
+/// <summary>Index of the two players in the multi game's arrays.</summary>
+public enum PlayerDef
+{
+    Main,
+    Rival,
+}
