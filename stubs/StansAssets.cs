@@ -33,7 +33,8 @@ public class UM_GameServiceManager
 
     public UM_ConnectionState ConnectionSate = UM_ConnectionState.UNDEFINED;
     public UM_PlayerTemplate player = new UM_PlayerTemplate();
-    /// <summary>What the service holds for this player.</summary>
+    /// <summary>What the service was sent for this player: each unlock call, and the last score
+    /// on each leaderboard.</summary>
     public readonly List<string> unlockedAchievements = new List<string>();
     public readonly Dictionary<string, long> submittedScores = new Dictionary<string, long>();
 
@@ -60,8 +61,7 @@ public class UM_GameServiceManager
 
     public void UnlockAchievement(string achievementId)
     {
-        if (!unlockedAchievements.Contains(achievementId))
-            unlockedAchievements.Add(achievementId);
+        unlockedAchievements.Add(achievementId);
     }
 
     public int GetAchievementProgressInSteps(string achievementId)
