@@ -264,15 +264,13 @@ public class ShopMenuController : MonoBehaviour {
 			
 			titleIndex = "[00ff00] Skin Color [-]";
 
-			// The coin path logs under "BuyPartsCash" and the gem path under "BuyPartsGold", the
-			// reverse of OnBuyPartsButton.
 			if(Common.isSkinColorChangeCoin)
 			{
-				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsCash", "Body", "Body_" + colorIndex.ToString(),Common.skinColorChangeCost);
+				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsGold", "Body", "Body_" + colorIndex.ToString(),Common.skinColorChangeCost);
 			}
 			else
 			{
-				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsGold", "Body", "Body_" + colorIndex.ToString(),Common.skinColorChangeCost);
+				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsCash", "Body", "Body_" + colorIndex.ToString(),Common.skinColorChangeCost);
 			}
 		}
 		else if (partsType == PlayerPartsType.HairColor)
@@ -297,11 +295,11 @@ public class ShopMenuController : MonoBehaviour {
 			
 			if(Common.isHairColorChangeCoin)
 			{
-				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsCash", "HairColor", "HairColor_" + colorIndex.ToString(),Common.hairColorChangeCost);
+				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsGold", "HairColor", "HairColor_" + colorIndex.ToString(),Common.hairColorChangeCost);
 			}
 			else
 			{
-				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsGold", "HairColor", "HairColor_" + colorIndex.ToString(),Common.hairColorChangeCost);
+				FacebookManager.Instance.LogAppEventBuyItem("BuyPartsCash", "HairColor", "HairColor_" + colorIndex.ToString(),Common.hairColorChangeCost);
 			}
 		}
 
