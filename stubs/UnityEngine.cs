@@ -398,8 +398,6 @@ namespace UnityEngine
         {
             foreach (GameObject go in Tree(root))
             {
-                if (!go.activeSelf)
-                    continue;
                 foreach (MonoBehaviour behaviour in go.components.OfType<MonoBehaviour>().ToArray())
                 {
                     if (nowActive && go.activeInHierarchy)
