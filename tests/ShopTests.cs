@@ -232,6 +232,13 @@ public class ShopTests : TestBase
         Assert.Equal(1500, Common.mainUserInfo.GetUserCoin());
         Assert.Equal(10, Common.mainUserInfo.GetUserCash());
         Assert.Equal(2, Common.mainUserInfo.GetEquipPartsIndex(PlayerPartsType.Top));
+
+        UserInfo saved = new UserInfo();
+        saved.LoadData();
+        Assert.Equal(1500, saved.GetUserCoin());
+        Assert.Equal(2, saved.GetEquipPartsIndex(PlayerPartsType.Top));
+        Assert.True(saved.IsHaveParts(PlayerPartsType.Top, 1));
+        Assert.Equal(37, saved.powerAbility);
     }
 
     [Fact]
