@@ -42,8 +42,6 @@ namespace UnityEngine
         {
             return a + (b - a) * Mathf.Clamp01(t);
         }
-
-        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
     public struct Quaternion
@@ -316,7 +314,7 @@ namespace UnityEngine
             {
                 string extension = Path.GetExtension(file);
                 if (extension == ".json" || extension == ".txt" || extension == ".bytes")
-                    return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
+                    return new TextAsset { text = File.ReadAllText(file) };
             }
             return null;
         }

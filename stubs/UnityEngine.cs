@@ -152,8 +152,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
     }
 
     public class Behaviour : Component
@@ -257,7 +255,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        readonly MonoBehaviour owner;
+        internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitFor;
         int waitFrame;
@@ -269,8 +267,6 @@ namespace UnityEngine
             this.owner = owner;
             stack.Push(routine);
         }
-
-        internal MonoBehaviour Owner { get { return owner; } }
 
         internal override bool keepWaiting { get { return !done; } }
 
@@ -424,7 +420,7 @@ namespace UnityEngine
 
         internal static void Sleep(MonoBehaviour behaviour)
         {
-            coroutines.RemoveAll(c => c.Owner == behaviour);
+            coroutines.RemoveAll(c => c.owner == behaviour);
             if (!behaviour.live)
                 return;
             behaviour.live = false;
