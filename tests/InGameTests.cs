@@ -13,11 +13,6 @@ public class InGameTests : TestBase
 
     static StageData Stage(int index) { return GameDataBase.GetInstance().stageDatase[index]; }
 
-    static T[] Many<T>(GameObject parent, string name, int count) where T : Component
-    {
-        return Enumerable.Range(0, count).Select(i => Child(parent, name + i).AddComponent<T>()).ToArray();
-    }
-
     static GameObject RewardIcon(GameObject parent)
     {
         GameObject reward = Child(parent, "RewardIcon");

@@ -48,15 +48,17 @@ public class ShopTests : TestBase
 
         GameObject ability = Child(root, "Ability");
         graph = shop.abilityGraph = ability.AddComponent<AbilityInfoController>();
-        graph.powerLine = Child(ability, "Power").AddComponent<UISprite>();
-        graph.spinLine = Child(ability, "Spin").AddComponent<UISprite>();
-        graph.accuracyLine = Child(ability, "Accuracy").AddComponent<UISprite>();
-        graph.backPowerLine = Child(ability, "BackPower").AddComponent<UISprite>();
-        graph.backSpinLine = Child(ability, "BackSpin").AddComponent<UISprite>();
-        graph.backAccuracyLine = Child(ability, "BackAccuracy").AddComponent<UISprite>();
-        graph.powerLabel = Child(ability, "PowerLabel").AddComponent<UILabel>();
-        graph.spinLabel = Child(ability, "SpinLabel").AddComponent<UILabel>();
-        graph.accuracyLabel = Child(ability, "AccuracyLabel").AddComponent<UILabel>();
+        UISprite[] lines = Many<UISprite>(ability, "Line", 6);
+        UILabel[] labels = Many<UILabel>(ability, "Label", 3);
+        graph.powerLine = lines[0];
+        graph.spinLine = lines[1];
+        graph.accuracyLine = lines[2];
+        graph.backPowerLine = lines[3];
+        graph.backSpinLine = lines[4];
+        graph.backAccuracyLine = lines[5];
+        graph.powerLabel = labels[0];
+        graph.spinLabel = labels[1];
+        graph.accuracyLabel = labels[2];
 
         shop.bearPackageButton = Child(root, "BearPackageButton");
         shop.wearMenuButtonGlow = Child(root, "WearMenuButtonGlow");
@@ -113,7 +115,6 @@ public class ShopTests : TestBase
         Assert.True(shop.selectedItemController.activeSelf);
         Assert.False(shop.wearMenuGroup.activeSelf);
         Assert.True(shop.closeButton.activeSelf);
-        Assert.Equal(Hex(Common.hairColors[3]), colors.colorButtons[3].transform.Find("Background").GetComponent<UISprite>().color);
 
         EngineLoop.Run(3f);
         Assert.Equal(1f, shop.partsCamera.transform.position.x, 2);

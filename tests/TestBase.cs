@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,5 +40,10 @@ public abstract class TestBase : IDisposable
         GameObject child = new GameObject(name);
         child.transform.parent = parent.transform;
         return child;
+    }
+
+    protected static T[] Many<T>(GameObject parent, string name, int count) where T : Component
+    {
+        return Enumerable.Range(0, count).Select(i => Child(parent, name + i).AddComponent<T>()).ToArray();
     }
 }
