@@ -420,7 +420,9 @@ namespace UnityEngine
 
         internal static void Sleep(MonoBehaviour behaviour)
         {
-            coroutines.RemoveAll(c => c.owner == behaviour);
+            // Marked ended rather than removed, so a frame already running them skips them too.
+            foreach (Coroutine coroutine in coroutines.Where(c => c.owner == behaviour))
+                coroutine.done = true;
             if (!behaviour.live)
                 return;
             behaviour.live = false;
