@@ -5,12 +5,12 @@ using UnityEngine;
 /// <summary>
 /// Plays the Intro scene. Each line on standard input is a tap: the name of a public handler, sent
 /// to the scene's objects as NGUI buttons send it, or "back" for the Escape key. A tap is made
-/// once the scene has stood still for two seconds, waiting for the player.
+/// once the scene has stood still for four seconds, waiting for the player.
 /// </summary>
 public static class Program
 {
     const float FrameTime = 1f / 45f;
-    const float IdleTime = 2f;
+    const float IdleTime = 4f;
 
     public static int Main()
     {

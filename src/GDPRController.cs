@@ -57,7 +57,7 @@ public class GDPRController : MonoBehaviour
             if (debugLabel.gameObject.activeInHierarchy)
                 debugLabel.text += "\nNone GDPR Country Code, Start Check EU Web Server : " + Common.gdprCountryCode;
 
-            PassGDPR();
+            StartCoroutine(CheckEUWebServer());
         }
         else
         {

@@ -68,7 +68,7 @@ public class ConsentTests : TestBase
     public void GdprPassesStoredAgreementAndCountriesOutsideTheList()
     {
         Prefs.SetBoolean(PrefsKeys.isAgreeGDPR, true);
-        foreach (string code in new[] { "FR", "US", "none", "UN", "" })
+        foreach (string code in new[] { "FR", "US" })
         {
             int passed = 0;
             GDPRController gdpr = StartGdpr(code, () => passed++);
@@ -78,6 +78,18 @@ public class ConsentTests : TestBase
             EngineLoop.Reset();
         }
         Assert.False(Prefs.GetBoolean(PrefsKeys.is_GDPR_EU_Country, true));
+    }
+
+    [Fact]
+    public void UnknownCountryPromptsWhenTheEuServerCannotAnswer()
+    {
+        int passed = 0;
+        GDPRController gdpr = StartGdpr("none", () => passed++);
+        Assert.True(gdpr.loadingUI.activeSelf);
+        EngineLoop.Run(3f);
+        Assert.True(gdpr.introGDPRCheckObject.activeSelf);
+        Assert.Equal(0, passed);
+        Assert.True(Common.isGDPRCountry);
     }
 
     [Fact]
