@@ -88,7 +88,9 @@ public class LoginManager : MonoBehaviour
             }
 
 			UM_GameServiceManager.Instance.Connect();
+			UM_GameServiceManager.OnPlayerConnected -= OnPlayerConnected;
 			UM_GameServiceManager.OnPlayerConnected += OnPlayerConnected;
+			UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 			UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
 		}
     }
@@ -103,6 +105,7 @@ public class LoginManager : MonoBehaviour
 			Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			EndLoginWork();
+			return;
 		}
 
 		if (UM_GameServiceManager.Instance.ConnectionSate == UM_ConnectionState.CONNECTED)
@@ -114,6 +117,7 @@ public class LoginManager : MonoBehaviour
 
 			// Subscribed before Disconnect so that a disconnect raised during the call still
 			// reaches OnPlayerDisconnected.
+			UM_GameServiceManager.OnPlayerDisconnected -= OnPlayerDisconnected;
 			UM_GameServiceManager.OnPlayerDisconnected += OnPlayerDisconnected;
 			UM_GameServiceManager.Instance.Disconnect();
 		}

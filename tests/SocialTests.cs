@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -55,12 +57,19 @@ public class SocialTests : TestBase
     public void LoginConnectsThenEndsTheWork()
     {
         MainLobbyManager lobby = BuildLobby();
+        TextWriter output = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
 
         LoginManager.Instance.LoginCheck(loading, listener.gameObject, "OnLoginEnd");
         Assert.True(loading.activeSelf);
         Assert.Equal(0, listener.calls);
+        LoginManager.Instance.LoginCheck(loading, listener.gameObject, "OnLoginEnd");
 
         EngineLoop.Step();
+        Console.SetOut(output);
+
+        Assert.Single(Regex.Matches(log.ToString(), "Cloud save"));
 
         Assert.True(GameCloudSaveManager.Instance.isInitialized);
         Assert.False(loading.activeSelf);
@@ -102,6 +111,12 @@ public class SocialTests : TestBase
 
         LoginManager.Instance.LogOut(loading, listener.gameObject, "OnLoginEnd");
         Assert.Equal(2, listener.calls);
+
+        Connect();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        LoginManager.Instance.LogOut(loading, listener.gameObject, "OnLoginEnd");
+        Assert.Equal(3, listener.calls);
+        Assert.False(loading.activeSelf);
     }
 
     [Fact]
