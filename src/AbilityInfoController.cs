@@ -32,7 +32,7 @@ public class AbilityInfoController : MonoBehaviour {
 		spinLine.fillAmount = oriSpin / 100f;
 		accuracyLine.fillAmount = oriAccuracy / 100f;
 
-		powerLabel.color = powerLabel.color = spinLabel.color = accuracyLabel.color = Color.white;
+		powerLabel.color = spinLabel.color = accuracyLabel.color = Color.white;
 		powerLabel.text = power + "%";
 		spinLabel.text = spin + "%";
 		accuracyLabel.text = accuracy + "%";
@@ -44,31 +44,31 @@ public class AbilityInfoController : MonoBehaviour {
 
 	public void SetBackLine(int changePower, int changeSpin, int changeAccuracy)
 	{
-		Color nameAColor;
-		Color nameBColor;
+		Color lineColor;
+		Color increaseColor;
 
 		// First pass: a value below the baseline turns red, otherwise white.
-		nameAColor = (changePower >= oriPower) ? Color.white : Color.red;
-		powerLabel.color = backPowerLine.color = nameAColor;
+		lineColor = (changePower >= oriPower) ? Color.white : Color.red;
+		powerLabel.color = backPowerLine.color = lineColor;
 		
-		nameAColor = (changeSpin >= oriSpin) ? Color.white : Color.red; 
-		spinLabel.color = backSpinLine.color = nameAColor;
+		lineColor = (changeSpin >= oriSpin) ? Color.white : Color.red; 
+		spinLabel.color = backSpinLine.color = lineColor;
 		
-		nameAColor = (changeAccuracy >= oriAccuracy) ? Color.white : Color.red; 
-		accuracyLabel.color = backAccuracyLine.color = nameAColor;
+		lineColor = (changeAccuracy >= oriAccuracy) ? Color.white : Color.red; 
+		accuracyLabel.color = backAccuracyLine.color = lineColor;
 
-		nameBColor = NGUIMath.HexToColor(0x00C0FFFF);
+		increaseColor = NGUIMath.HexToColor(0x00C0FFFF);
 
 		// Second pass: a value above the baseline overrides to blue (0x00C0FFFF); an equal value
 		// stays white. E.g. baseline 50: 40 is red, 60 blue, 50 white.
-		nameAColor = (changePower <= oriPower) ? powerLabel.color : nameBColor;
-		powerLabel.color = backPowerLine.color = nameAColor;
+		lineColor = (changePower <= oriPower) ? powerLabel.color : increaseColor;
+		powerLabel.color = backPowerLine.color = lineColor;
 		
-		nameAColor = (changeSpin <= oriSpin) ? spinLabel.color : nameBColor;
-		spinLabel.color = backSpinLine.color = nameAColor;
+		lineColor = (changeSpin <= oriSpin) ? spinLabel.color : increaseColor;
+		spinLabel.color = backSpinLine.color = lineColor;
 		
-		nameAColor = (changeAccuracy <= oriAccuracy) ? accuracyLabel.color : nameBColor;
-		accuracyLabel.color = backAccuracyLine.color = nameAColor;
+		lineColor = (changeAccuracy <= oriAccuracy) ? accuracyLabel.color : increaseColor;
+		accuracyLabel.color = backAccuracyLine.color = lineColor;
 
 		backPowerLine.fillAmount = changePower / 100f;
 		backSpinLine.fillAmount = changeSpin / 100f;
