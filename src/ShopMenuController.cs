@@ -52,7 +52,7 @@ public class ShopMenuController : MonoBehaviour {
 		// Faces the model toward the camera before each sub-menu change.
 		playerModel.transform.rotation = Quaternion.Euler(0, 180f, 0);
 
-		selectedType = Assets.Scripts.Util.EnumUtil<PlayerPartsType>.Parse(selectedObject.name.ToString());
+		selectedType = Assets.Scripts.Util.EnumUtil<PlayerPartsType>.Parse(selectedObject.name);
 
 		if(selectedType == PlayerPartsType.Top || selectedType == PlayerPartsType.Bottom ||
 		   selectedType == PlayerPartsType.Socks || selectedType == PlayerPartsType.Shoes)
@@ -62,7 +62,6 @@ public class ShopMenuController : MonoBehaviour {
 		}
 		else
 		{
-			selectedType = Assets.Scripts.Util.EnumUtil<PlayerPartsType>.Parse(selectedObject.name.ToString());
 			wearMenuGroup.SetActive(false);
 			wearMenuButtonGlow.SetActive(false);
 		}
@@ -158,8 +157,7 @@ public class ShopMenuController : MonoBehaviour {
 		playerPartController.AllResetPlayerParts(Common.mainUserInfo.equipItemIndexs);
 
 		playerModel.transform.rotation = Quaternion.Euler(0, 180f, 0);
-		// Slot 9 of equipItemIndexs is read as the equipped ball index.
-		playerPartController.ResetBallRotate((int)Common.mainUserInfo.equipItemIndexs[9]);
+		playerPartController.ResetBallRotate((int)Common.mainUserInfo.equipItemIndexs[(int)PlayerPartsType.Ball]);
 
 		preTouchXPosition = float.MaxValue;
 	}
@@ -228,7 +226,7 @@ public class ShopMenuController : MonoBehaviour {
 		abilityGraph.SetLineGraph(Common.mainUserInfo.powerAbility, Common.mainUserInfo.curvedAbility, Common.mainUserInfo.accuracyAbility);
 
 		playerModel.transform.rotation = Quaternion.Euler(0, 180f, 0);
-		playerPartController.ResetBallRotate((int)Common.mainUserInfo.equipItemIndexs[9]);
+		playerPartController.ResetBallRotate((int)Common.mainUserInfo.equipItemIndexs[(int)PlayerPartsType.Ball]);
 	}
 
 	void _onGotoBuyDiaCoin()
