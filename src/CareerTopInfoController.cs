@@ -70,10 +70,10 @@ public class CareerTopInfoController : MonoBehaviour
             // The bar is 2050 units wide at the top goal score2, so each goal sits at its share of
             // that; e.g. score0 1,000 of score2 4,000 puts it at 512.5. A zero score2 gives
             // infinity or NaN.
-            float xPos = ((float)stageData.score0 / (float)stageData.score2) * 2050.0f;
+            float xPos = ((float)stageData.score0 / stageData.score2) * 2050.0f;
             scoreGageObjs[0].transform.localPosition = new Vector3( xPos, 0, 0 );
 
-            xPos = ((float)stageData.score1 / (float)stageData.score2) * 2050.0f;
+            xPos = ((float)stageData.score1 / stageData.score2) * 2050.0f;
             scoreGageObjs[1].transform.localPosition = new Vector3( xPos, 0, 0 );
             scoreGageObjs[2].transform.localPosition = new Vector3( 2050.0f, 0, 0 );
 
@@ -162,7 +162,7 @@ public class CareerTopInfoController : MonoBehaviour
         {
 			// Target width uses the same 2050 scale as the goal markers; Update eases the visible
 			// bar toward it instead of jumping.
-			currentGageWidth = (int)( ( (float)score / (float)stageData.score2 ) * 2050.0f );
+			currentGageWidth = (int)( ( (float)score / stageData.score2 ) * 2050.0f );
 
             // Scores past the top goal would overrun the bar, so the width is held at 2050.
             if( currentGageWidth > 2050 )
@@ -205,7 +205,7 @@ public class CareerTopInfoController : MonoBehaviour
     {
         // Speed 50 gives the first colour and 120 the second; e.g. 85 is halfway. Outside 50 to
         // 120 the blend is clamped.
-        ballSpeedInfoGroup.transform.Find( "BG" ).GetComponent<UISprite>().color = Color.Lerp( NGUIMath.HexToColor( 0x00c0ffb4 ), NGUIMath.HexToColor( 0xff005ab4 ), ( (float)ballSpeed - 50.0f ) / 70.0f );
+        ballSpeedInfoGroup.transform.Find( "BG" ).GetComponent<UISprite>().color = Color.Lerp( NGUIMath.HexToColor( 0x00c0ffb4 ), NGUIMath.HexToColor( 0xff005ab4 ), ( ballSpeed - 50.0f ) / 70.0f );
         ballSpeedInfoGroup.transform.Find( "BallSpeedLabel" ).GetComponent<UILabel>().text = ballSpeed.ToString();
         ballSpeedInfoGroup.SetActive( true );
     }
@@ -226,7 +226,7 @@ public class CareerTopInfoController : MonoBehaviour
     {
         // Moves a fraction of the remaining gap each frame (deltaTime times 20), so the bar slows
         // as it nears the target.
-        scoreGage.width = (int)Mathf.Lerp( (float)scoreGage.width, (float)currentGageWidth, Time.deltaTime * 20.0f );
+        scoreGage.width = (int)Mathf.Lerp( scoreGage.width, currentGageWidth, Time.deltaTime * 20.0f );
     }
 
     int score = 0;

@@ -77,7 +77,7 @@ public class IntroManager : MonoBehaviour
             uiRoot.fitHeight = false;
             topRightAnchor.pixelOffset = new Vector2(0.0f, -100.0f);
         }
-        else if ((float)Screen.height / (float)Screen.width > 1.7777777777777777777777777777778f)
+        else if ((float)Screen.height / Screen.width > 1.7777777777777777777777777777778f)
         {
             uiRoot.fitWidth = true;
             uiRoot.fitHeight = false;
@@ -93,7 +93,7 @@ public class IntroManager : MonoBehaviour
         FacebookManager.Instance.fbSetAutologAppEventsEnabled(!Common.isGDPRCountry);
 
         // 18:9 화면 트릭으로 해상도 빼와서 돌려치기.
-        if ((float)Screen.height / (float)Screen.width > 1.7777777777777777777777777777778f)
+        if ((float)Screen.height / Screen.width > 1.7777777777777777777777777777778f)
         {
             Screen.SetResolution(Screen.height / 16 * 9, Screen.height, true);
         }
@@ -101,7 +101,7 @@ public class IntroManager : MonoBehaviour
         {
             // Screens at 16:9 or wider render at 70% in both axes, e.g. 1080x1920 becomes
             // 756x1344.
-            Screen.SetResolution((int)((float)Screen.width * 0.7f), (int)((float)Screen.height * 0.7f), true);
+            Screen.SetResolution((int)(Screen.width * 0.7f), (int)(Screen.height * 0.7f), true);
         }
 
         // Unity ignores targetFrameRate while vSyncCount is above zero, so vSync is turned off for
@@ -431,11 +431,11 @@ public class IntroManager : MonoBehaviour
         // gets the key first. Otherwise the player is asked whether to quit.
         if (Input.GetKeyDown(KeyCode.Escape) && applyTextDialog.activeInHierarchy)
         {
-            DialogController applyTextPopup = FindObjectOfType<DialogController>();
+            DialogController dialog = FindObjectOfType<DialogController>();
 
-            if (applyTextPopup != null)
+            if (dialog != null)
             {
-                applyTextPopup.AndroidBackKey();
+                dialog.AndroidBackKey();
             }
             else
             {

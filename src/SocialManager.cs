@@ -15,7 +15,7 @@ public class SocialManager : MonoBehaviour {
 			if(null == _instance)
 			{
 				GameObject container = new GameObject ("SocialManager");
-				_instance = container.AddComponent<SocialManager> () as SocialManager;
+				_instance = container.AddComponent<SocialManager> ();
 				DontDestroyOnLoad (container);
 			}
 			
