@@ -52,7 +52,7 @@ public class GDPRController : MonoBehaviour
         }
 
         bool isStartGDPR = false;
-        if (Common.gdprCountryCode == "none" || Common.gdprCountryCode == "UN" || Common.gdprCountryCode == string.Empty || Common.gdprCountryCode == string.Empty)
+        if (Common.gdprCountryCode == "none" || Common.gdprCountryCode == "UN" || Common.gdprCountryCode == string.Empty)
         {
             if (debugLabel.gameObject.activeInHierarchy)
                 debugLabel.text += "\nNone GDPR Country Code, Start Check EU Web Server : " + Common.gdprCountryCode;
