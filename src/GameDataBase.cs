@@ -11,7 +11,7 @@ using Assets.Scripts.Manager;
 /// </summary>
 public class GameDataBase
 {
-    private static GameDataBase _itemDataBase = null;
+    private static GameDataBase _instance = null;
 
     public Dictionary<int, StageData> stageDatase = new Dictionary<int, StageData>();
     public Dictionary<int, StageGroupData> stageGroupDatase = new Dictionary<int, StageGroupData>();
@@ -58,10 +58,10 @@ public class GameDataBase
     /// </summary>
     public static GameDataBase GetInstance()
     {
-        if (_itemDataBase == null)
-            _itemDataBase = new GameDataBase();
+        if (_instance == null)
+            _instance = new GameDataBase();
 
-        return _itemDataBase;
+        return _instance;
     }
 
     /// <summary>
@@ -142,71 +142,71 @@ public class GameDataBase
         multiHardUnLockStageIndex = (int)json["init"]["MultiHardUnLockStageIndex"];
         shopMenuUnLockStageIndex = (int)json["init"]["ShopMenuUnLockStageIndex"];
 
-        JsonData data1 = json["StageData"];
-        for (var i = 0; i < data1.Count; i++)
+        JsonData stageRows = json["StageData"];
+        for (var i = 0; i < stageRows.Count; i++)
         {
             StageData Data = new StageData();
-            JsonData data2 = data1[i];
+            JsonData row = stageRows[i];
 
-            Data.index = (int)data2["index"];
-            Data.group = (int)data2["group"];
-            Data.mapSceneName = (string)data2["mapname"];
+            Data.index = (int)row["index"];
+            Data.group = (int)row["group"];
+            Data.mapSceneName = (string)row["mapname"];
 
-            string rewardItemType = (string)data2["reward_item_type"];
+            string rewardItemType = (string)row["reward_item_type"];
             // Any reward type containing "-" maps to PlayerPartsType.Size. Every other value must
             // parse as a PlayerPartsType name.
             if (rewardItemType.Contains("-"))
                 Data.rewardType = PlayerPartsType.Size;
             else
-                Data.rewardType = EnumUtil<PlayerPartsType>.Parse((string)data2["reward_item_type"]);
-            Data.rewardValue = (int)data2["reward_Item"];
-            Data.rewardGold0 = (int)data2["reward_gold0"];
-            Data.rewardGold1 = (int)data2["reward_gold1"];
-            Data.rewardGold2 = (int)data2["reward_gold2"];
-            Data.score0 = (int)data2["score0"];
-            Data.score1 = (int)data2["score1"];
-            Data.score2 = (int)data2["score2"];
-            Data.rewardExp = (int)data2["reward_exp"];
-            Data.limitBall = (int)data2["limit_ball"];
-            Data.limitTime = (int)data2["limit_time"];
+                Data.rewardType = EnumUtil<PlayerPartsType>.Parse((string)row["reward_item_type"]);
+            Data.rewardValue = (int)row["reward_Item"];
+            Data.rewardGold0 = (int)row["reward_gold0"];
+            Data.rewardGold1 = (int)row["reward_gold1"];
+            Data.rewardGold2 = (int)row["reward_gold2"];
+            Data.score0 = (int)row["score0"];
+            Data.score1 = (int)row["score1"];
+            Data.score2 = (int)row["score2"];
+            Data.rewardExp = (int)row["reward_exp"];
+            Data.limitBall = (int)row["limit_ball"];
+            Data.limitTime = (int)row["limit_time"];
 
             stageDatase.Add(Data.index, Data);
         }
 
-        JsonData data3 = json["StageGroupData"];
-        for (var j = 0; j < data3.Count; j++)
+        JsonData stageGroupRows = json["StageGroupData"];
+        for (var j = 0; j < stageGroupRows.Count; j++)
         {
             StageGroupData Data = new StageGroupData();
-            JsonData data2 = data3[j];
+            JsonData row = stageGroupRows[j];
 
-            Data.index = (int)data2["index"];
-            Data.groupName = (string)data2["name"];
-            Data.clearStarCount = (int)data2["clear_count"];
-            Data.flagName = (string)data2["flag"];
+            Data.index = (int)row["index"];
+            Data.groupName = (string)row["name"];
+            Data.clearStarCount = (int)row["clear_count"];
+            Data.flagName = (string)row["flag"];
 
             stageGroupDatase.Add(Data.index, Data);
         }
 
         // Only the last entry is kept, because each iteration overwrites singleMiniDatase. If the
         // section is empty, the field stays as it was, which is null after Initialize.
-        JsonData data4 = json["SingleMiniData"];
+        JsonData singleMiniRows = json["SingleMiniData"];
 
-        for (int i = 0; i < data4.Count; i++)
+        for (int i = 0; i < singleMiniRows.Count; i++)
         {
             SingleModeData Data = new SingleModeData();
-            JsonData data2 = data4[i];
+            JsonData row = singleMiniRows[i];
 
-            Data.index = (int)data2["index"];
-            Data.stagePrefName = (string)data2["prefab"];
-            Data.distStart = (int)data2["dist_start"];
-            Data.distEnd = (int)data2["dist_end"];
-            Data.mapSceneName = (string)data2["mapname"];
-            Data.limitBullet = (int)data2["limit_bullet"];
-            Data.limitTime = (int)data2["limit_time"];
+            Data.index = (int)row["index"];
+            Data.stagePrefName = (string)row["prefab"];
+            Data.distStart = (int)row["dist_start"];
+            Data.distEnd = (int)row["dist_end"];
+            Data.mapSceneName = (string)row["mapname"];
+            Data.limitBullet = (int)row["limit_bullet"];
+            Data.limitTime = (int)row["limit_time"];
             // Wind is stored in tenths. For example, wind_min 15 becomes 1.5f.
-            Data.windMin = (int)data2["wind_min"] / 10f;
-            Data.windMax = (int)data2["wind_max"] / 10f;
-            Data.limitStage = (int)data2["limit_stage"];
+            Data.windMin = (int)row["wind_min"] / 10f;
+            Data.windMax = (int)row["wind_max"] / 10f;
+            Data.limitStage = (int)row["limit_stage"];
 
             singleMiniDatase = Data;
         }
@@ -220,55 +220,55 @@ public class GameDataBase
 				partsType == PlayerPartsType.Body)
                 continue;
 
-            JsonData data5 = json[partsType.ToString()];
+            JsonData itemRows = json[partsType.ToString()];
             itemdatas[partsType] = new List<ItemData>();
 
-            for (int i = 0; i < data5.Count; i++)
+            for (int i = 0; i < itemRows.Count; i++)
             {
                 ItemData Data = new ItemData();
-                JsonData data6 = data5[i];
+                JsonData row = itemRows[i];
 
-                Data.index = (int)data6["index"];
-                Data.name = (string)data6["name"];
-                Data.gold = (int)data6["gold"];
-                Data.dia = (int)data6["dia"];
-                Data.limitLevel = (int)data6["limitlevel"];
-                Data.power = (int)data6["power"];
-                Data.curved = (int)data6["curved"];
-                Data.accuracy = (int)data6["accuracy"];
+                Data.index = (int)row["index"];
+                Data.name = (string)row["name"];
+                Data.gold = (int)row["gold"];
+                Data.dia = (int)row["dia"];
+                Data.limitLevel = (int)row["limitlevel"];
+                Data.power = (int)row["power"];
+                Data.curved = (int)row["curved"];
+                Data.accuracy = (int)row["accuracy"];
                 // Any nonzero value counts as true here. "show" below counts as true only when it
                 // equals exactly 1.
-                Data.isPackage = (int)data6["isPackage"] == 0 ? false : true;
+                Data.isPackage = (int)row["isPackage"] == 0 ? false : true;
 
                 itemdatas[partsType].Add(Data);
             }
         }
 
-        JsonData data9 = json["LevelData"];
-        for (int i = 0; i < data9.Count; i++)
+        JsonData levelRows = json["LevelData"];
+        for (int i = 0; i < levelRows.Count; i++)
         {
             LevelData Data = new LevelData();
-            JsonData data6 = data9[i];
+            JsonData row = levelRows[i];
 
-            Data.level = (int)data6["index"];
-            Data.exp = (int)data6["exp"];
+            Data.level = (int)row["index"];
+            Data.exp = (int)row["exp"];
             levelDatase.Add((int)Data.level, Data);
         }
 
-        JsonData data10 = json["ShopData"];
-        for (int i = 0; i < data10.Count; i++)
+        JsonData shopRows = json["ShopData"];
+        for (int i = 0; i < shopRows.Count; i++)
         {
             ShopData Data = new ShopData();
-            JsonData data8 = data10[i];
+            JsonData row = shopRows[i];
 
-            Data.index = (int)data8["index"];
-            Data.type = EnumUtil<ShopData.ChargeType>.Parse((string)data8["type"]);
-            Data.value = (int)data8["value"];
-            Data.bonus = (int)data8["bonus"];
-            Data.price = (int)data8["price"];
-            Data.localPrice = (string)data8["localPrice"];
-            Data.isShow = (int)data8["show"] == 1 ? true : false;
-            Data.itemId = (string)data8["item_id"];
+            Data.index = (int)row["index"];
+            Data.type = EnumUtil<ShopData.ChargeType>.Parse((string)row["type"]);
+            Data.value = (int)row["value"];
+            Data.bonus = (int)row["bonus"];
+            Data.price = (int)row["price"];
+            Data.localPrice = (string)row["localPrice"];
+            Data.isShow = (int)row["show"] == 1 ? true : false;
+            Data.itemId = (string)row["item_id"];
 
             shopDatase.Add((int)Data.index, Data);
         }
@@ -276,39 +276,39 @@ public class GameDataBase
         // Logs the whole configuration JSON on every load.
         Debug.Log(json.ToString());
 
-        JsonData data11 = json["PackageData"];
-        for (int i = 0; i < data11.Count; i++)
+        JsonData packageRows = json["PackageData"];
+        for (int i = 0; i < packageRows.Count; i++)
         {
             PackageData Data = new PackageData();
-            JsonData data8 = data11[i];
+            JsonData row = packageRows[i];
 
-            Data.index = (int)data8["index"];
-            Data.goldvalue = (int)data8["goldvalue"];
-            Data.cashvalue = (int)data8["cashvalue"];
-            Data.glassesvalue = (int)data8["glassesvalue"];
-            Data.topvalue = (int)data8["topvalue"];
-            Data.bottomvalue = (int)data8["bottomvalue"];
-            Data.socksvalue = (int)data8["socksvalue"];
-            Data.shoesvalue = (int)data8["shoesvalue"];
-            Data.ballvalue = (int)data8["ballvalue"];
-            Data.price = (int)data8["price"];
-            Data.localPrice = (string)data8["localPrice"];
-            Data.isShow = (int)data8["show"] == 1 ? true : false;
-            Data.itemId = (string)data8["item_id"];
-            Data.purchasePossibleCount = (int)data8["purchasePossibleCount"];
-            Data.isNonConsume = (int)data8["isNonConsume"] == 0 ? false : true;
+            Data.index = (int)row["index"];
+            Data.goldvalue = (int)row["goldvalue"];
+            Data.cashvalue = (int)row["cashvalue"];
+            Data.glassesvalue = (int)row["glassesvalue"];
+            Data.topvalue = (int)row["topvalue"];
+            Data.bottomvalue = (int)row["bottomvalue"];
+            Data.socksvalue = (int)row["socksvalue"];
+            Data.shoesvalue = (int)row["shoesvalue"];
+            Data.ballvalue = (int)row["ballvalue"];
+            Data.price = (int)row["price"];
+            Data.localPrice = (string)row["localPrice"];
+            Data.isShow = (int)row["show"] == 1 ? true : false;
+            Data.itemId = (string)row["item_id"];
+            Data.purchasePossibleCount = (int)row["purchasePossibleCount"];
+            Data.isNonConsume = (int)row["isNonConsume"] == 0 ? false : true;
 
             packageDatase.Add((int)Data.index, Data);
         }
 
-        JsonData data12 = json["DailyMissionData"];
-        for(int i = 0; i < data12.Count; ++i)
+        JsonData dailyMissionRows = json["DailyMissionData"];
+        for(int i = 0; i < dailyMissionRows.Count; ++i)
         {
             DailyRewardItemData Data = new DailyRewardItemData();
-            JsonData data13 = data12[i];
+            JsonData row = dailyMissionRows[i];
 
-            Data.itemType = EnumUtil<RewardType>.Parse((string)data13["itemType"]);
-            Data.value = (int)data13["value"];
+            Data.itemType = EnumUtil<RewardType>.Parse((string)row["itemType"]);
+            Data.value = (int)row["value"];
 
             // Keys are array positions from 0, not values from the file, so entry order is the
             // reward order.
@@ -316,35 +316,35 @@ public class GameDataBase
         }
 
         Debug.Log("Load start. (AchievementData)");
-        JsonData data14 = json["AchievementData"];
-        for (int i = 0; i < data14.Count; ++i)
+        JsonData achievementRows = json["AchievementData"];
+        for (int i = 0; i < achievementRows.Count; ++i)
         {
             AchievementData Data = new AchievementData();
-            JsonData data15 = data14[i];
+            JsonData row = achievementRows[i];
 
-            Data.index = (int)data15["index"];
-            Data.name = (string)data15["name"];
-            Data.type = EnumUtil<SocialAchievementType>.Parse((string)data15["type"]);
-            Data.socialId = (string)data15["socialId"];
-            Data.iosCode = (string)data15["iosCode"];
-            Data.aosCode = (string)data15["aosCode"];
-            Data.completeValue = (int)data15["completeValue"];
+            Data.index = (int)row["index"];
+            Data.name = (string)row["name"];
+            Data.type = EnumUtil<SocialAchievementType>.Parse((string)row["type"]);
+            Data.socialId = (string)row["socialId"];
+            Data.iosCode = (string)row["iosCode"];
+            Data.aosCode = (string)row["aosCode"];
+            Data.completeValue = (int)row["completeValue"];
 
             achievementDatase.Add(Data);
         }
         Debug.Log("Load complete. (AchievementData)");
 
         Debug.Log("Load start. (LeaderboardData)");
-        JsonData data16 = json["LeaderboardData"];
-        for (int i = 0; i < data16.Count; ++i)
+        JsonData leaderboardRows = json["LeaderboardData"];
+        for (int i = 0; i < leaderboardRows.Count; ++i)
         {
             LeaderboardData Data = new LeaderboardData();
-            JsonData data17 = data16[i];
+            JsonData row = leaderboardRows[i];
 
-            Data.index = (int)data17["index"];
-            Data.name = (string)data17["name"];
-            Data.iosCode = (string)data17["iosCode"];
-            Data.aosCode = (string)data17["aosCode"];
+            Data.index = (int)row["index"];
+            Data.name = (string)row["name"];
+            Data.iosCode = (string)row["iosCode"];
+            Data.aosCode = (string)row["aosCode"];
 
             leaderboardDatase.Add(Data);
         }
