@@ -57,13 +57,13 @@ public class SocialTests : TestBase
     public void LoginConnectsThenEndsTheWork()
     {
         MainLobbyManager lobby = BuildLobby();
-        TextWriter output = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
 
         LoginManager.Instance.LoginCheck(loading, listener.gameObject, "OnLoginEnd");
         Assert.True(loading.activeSelf);
         Assert.Equal(0, listener.calls);
+        TextWriter output = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
         LoginManager.Instance.LoginCheck(loading, listener.gameObject, "OnLoginEnd");
 
         EngineLoop.Step();
